@@ -80,6 +80,32 @@ namespace SeedTCPlibv8.Tests
 		}
 
 		[Fact]
+		public void NonBlockingScanAlwaysRaisesScanResponse()
+		{
+			for (int i = 0; i < 200; i++)
+			{
+				var Seed = new mSeedTCP();
+				var Done = new ManualResetEventSlim();
+				Seed.ScanResponse += (ref string[] HostFound) => Done.Set();
+				string[] HostList = new string[0];
+				Seed.Scan(ref HostList, 1, 100, false);
+				Assert.True(Done.Wait(2000), "ScanResponse lost on scan " + i);
+			}
+		}
+
+		[Fact]
+		public void ScanSkipsAHostWhosePingCannotBeSent()
+		{
+			var Listener = StartListener();
+			var Seed = new mSeedTCP();
+			string[] HostList = new[] {"no.such.host.invalid", "127.0.0.1"};
+			var Scan = Task.Run(() => Seed.Scan(ref HostList, PortOf(Listener), 300, true));
+			Assert.True(Scan.Wait(10000));
+			Assert.Equal(new[] {"127.0.0.1"}, Scan.Result);
+			Listener.Stop();
+		}
+
+		[Fact]
 		public void ConnectAndDisconnectSetTheSlotState()
 		{
 			var Listener = StartListener();
