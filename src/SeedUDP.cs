@@ -39,6 +39,7 @@ namespace SeedTCPlibv8
 				}
 				catch (Exception ex)
 				{
+					UdpClient?.Close();
 					return 1;
 				}
 
@@ -114,6 +115,7 @@ namespace SeedTCPlibv8
 			catch (Exception ex)
 			{
 			}
+			PingSender.Dispose();
 			// Re-arms the receive after every message, even when handling failed. After Close,
 			// this throws and is ignored.
 			try

@@ -129,7 +129,7 @@ namespace SeedTCPlibv8.Tests
 			Seed.Init(1);
 			Assert.Equal(0, Seed.Connect(0, "127.0.0.1", PortOf(Listener), 1000));
 			byte[] Cmd = {1, 2, 3};
-			byte[] Answer = new byte[3];
+			byte[] Answer = new byte[8];
 			Assert.Equal(0, Seed.WriteCommand(0, ref Cmd));
 			Assert.Equal(0, Seed.ReadCommandResponse(0, ref Answer, 2000));
 			Assert.Equal(new byte[] {2, 3, 4}, Answer);
@@ -140,6 +140,11 @@ namespace SeedTCPlibv8.Tests
 
 			Seed.Disconnect(0);
 			Assert.Equal(1, Seed.WriteCommand(0, ref Cmd));
+
+			// A device that hangs up gives no answer.
+			Task.Run(() => Listener.AcceptTcpClient().Close());
+			Assert.Equal(0, Seed.Connect(0, "127.0.0.1", PortOf(Listener), 1000));
+			Assert.Equal(1, Seed.ReadCommandResponse(0, ref Answer, 2000));
 			Listener.Stop();
 		}
 
