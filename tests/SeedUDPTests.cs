@@ -1,6 +1,5 @@
 using System.Net.Sockets;
 using System.Threading;
-using SeedTCPlibv8;
 using Xunit;
 
 namespace SeedTCPlibv8.Tests

@@ -5,7 +5,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
-using SeedTCPlibv8;
 using Xunit;
 
 namespace SeedTCPlibv8.Tests
@@ -63,34 +62,33 @@ namespace SeedTCPlibv8.Tests
 		[Fact]
 		public void NonBlockingScanBringsHostsThroughScanResponse()
 		{
-			var Listener = StartListener();
-			var Seed = new mSeedTCP();
 			string[] Found = null;
 			var Done = new ManualResetEventSlim();
-			Seed.ScanResponse += (ref string[] HostFound) =>
+			mSeedTCP.ScanResponseEventHandler Handler = (ref string[] HostFound) =>
 			{
 				Found = HostFound;
 				Done.Set();
 			};
+			// An empty list ends at once: ScanResponse must come all the same.
+			for (int i = 0; i < 200; i++)
+			{
+				var Quick = new mSeedTCP();
+				Quick.ScanResponse += Handler;
+				Done.Reset();
+				string[] NoHost = new string[0];
+				Quick.Scan(ref NoHost, 1, 100, false);
+				Assert.True(Done.Wait(2000), "ScanResponse lost on scan " + i);
+			}
+
+			var Listener = StartListener();
+			var Seed = new mSeedTCP();
+			Seed.ScanResponse += Handler;
+			Done.Reset();
 			string[] HostList = new[] {"127.0.0.1"};
 			Assert.Equal(new[] {"SCAN_IN_PROGRESS"}, Seed.Scan(ref HostList, PortOf(Listener), 300, false));
 			Assert.True(Done.Wait(10000));
 			Assert.Equal(new[] {"127.0.0.1"}, Found);
 			Listener.Stop();
-		}
-
-		[Fact]
-		public void NonBlockingScanAlwaysRaisesScanResponse()
-		{
-			for (int i = 0; i < 200; i++)
-			{
-				var Seed = new mSeedTCP();
-				var Done = new ManualResetEventSlim();
-				Seed.ScanResponse += (ref string[] HostFound) => Done.Set();
-				string[] HostList = new string[0];
-				Seed.Scan(ref HostList, 1, 100, false);
-				Assert.True(Done.Wait(2000), "ScanResponse lost on scan " + i);
-			}
 		}
 
 		[Fact]
