@@ -85,8 +85,7 @@ namespace SeedTCPlibv8
 				// byte is treated as a device announcement.
 				if (receiveBytes[0] == 255) // 255 used by SEED-like firmwares to request IP address
 				{
-					var handlerArp = UDP_MsgReceived;
-					handlerArp?.Invoke(RemoteIpEndPoint.Address.ToString(), ref receiveBytes);
+					UDP_MsgReceived?.Invoke(RemoteIpEndPoint.Address.ToString(), ref receiveBytes);
 				}
 				else
 				{
@@ -97,16 +96,14 @@ namespace SeedTCPlibv8
 						var reply = PingSender.Send(RemoteIpEndPoint.Address.ToString(), 3000);
 						if (reply.Status == IPStatus.Success)
 						{
-							var handlerSucc = DeviceAnnounce;
-							handlerSucc?.Invoke(RemoteIpEndPoint.Address.ToString(), ref receiveBytes, 1);
+							DeviceAnnounce?.Invoke(RemoteIpEndPoint.Address.ToString(), ref receiveBytes, 1);
 							break;
 						}
 
 						NrPingTrial += 1;
 						if (NrPingTrial > 3)
 						{
-							var handlerDevOnly = DeviceAnnounce;
-							handlerDevOnly?.Invoke(RemoteIpEndPoint.Address.ToString(), ref receiveBytes, 0);
+							DeviceAnnounce?.Invoke(RemoteIpEndPoint.Address.ToString(), ref receiveBytes, 0);
 							break;
 						}
 					}

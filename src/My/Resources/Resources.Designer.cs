@@ -23,8 +23,7 @@ namespace SeedTCPlibv8.My.Resources
 			{
 				if (ReferenceEquals(resourceMan, null))
 				{
-					var temp = new System.Resources.ResourceManager("SeedTCPlibv8.Resources", typeof(Resources).Assembly);
-					resourceMan = temp;
+					resourceMan = new System.Resources.ResourceManager("SeedTCPlibv8.Resources", typeof(Resources).Assembly);
 				}
 
 				return resourceMan;
